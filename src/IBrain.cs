@@ -1,0 +1,11 @@
+using Pathfinding;
+using UnityEngine;
+using ZENTEVO.Model;
+
+/// <summary>
+/// Exposes the character model behind a controller.
+/// </summary>
+public interface IBrain
+{
+    Character Model { get; }
+}

@@ -1,0 +1,103 @@
+using ZENTEVO.Meta;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace ZENTEVO.Model
+{
+    public class Meta
+    {
+        private IList<string> _completedExercises { get; }
+        public MetaPickingRules _pickingRules { get; }
+        public IList<RecoveryFoodItem> FoodItems { get; }
+        private bool _isTutorial;
+        private IMetaExercise[] _exercises;
+        public bool IsTutorial => _isTutorial;
+
+
+        public Meta(IList<string> completedExercises, IMetaExercise[] exercises, MetaPickingRules pickingRules, MetaRecoveryFoodItem[] foodItems, bool isTutorial)
+        {
+            _completedExercises = completedExercises;
+            _exercises = exercises;
+            _pickingRules = pickingRules;
+            _isTutorial = isTutorial;
+            FoodItems = foodItems.Select(f => f.GetModel()).ToList();
+        }
+
+        /// <summary>
+        /// In tutorial mode only tutorial exercises count; disabled ones are always left out.
+        /// </summary>
+        public T[] GetExercises<T>() where T : IMetaExercise
+        {
+            return _exercises.Where(e =>
+            {
+                if (!_isTutorial || (_isTutorial && e.Tutorial))
+                {
+                    if (e.IsEnabled)
+                        return e is T;
+                }
+                return false;
+            }).Select(e => (T)e).ToArray();
+        }
+
+        public T GetRandomExercise<T>() where T : IMetaExercise
+        {
+            // Ignores tutorial mode, unlike GetExercises.
+            var exercisesOfType = _exercises.Where(e => e.IsEnabled && e is T).Select(e => (T)e).ToArray();
+            return exercisesOfType.GetRandomItem();
+        }
+
+        /// <summary>
+        /// Weighted draw: each id is added weight times to a list and one entry is picked at
+        /// random.
+        /// </summary>
+        public T GetExercise<T>(IList<IExercise> pickedExercises) where T : IMetaExercise
+        {
+            var possibleExercises = GetExercises<T>();
+            IDictionary<string, int> chances = new Dictionary<string, int>();
+            foreach (var exercise in possibleExercises)
+            {
+                // A duplicate id is logged, then Add throws ArgumentException.
+                if (chances.ContainsKey(exercise.Id)) Debug.LogWarning("There are at least 2 exercises with the same id " + exercise.Id);
+                chances.Add(exercise.Id, 0);
+                // Exercises of this type among the last noRepickFailedExTreshold picks keep weight
+                // 0 and are not repicked.
+                if (pickedExercises.Where(e => e is T).Reverse().Take(_pickingRules.noRepickFailedExTreshold).FirstOrDefault(e => e.Id == exercise.Id) == null)
+                {
+                    // The latest pick of this id decides its weight.
+                    var picked = pickedExercises.Reverse().FirstOrDefault(c => c.Id == exercise.Id);
+                    if (picked != null && picked.IsCompleted)
+                        chances[exercise.Id] = _pickingRules.weightForCompletedExInGame;
+                    else if (picked != null && picked.IsFailed)
+                        chances[exercise.Id] = _pickingRules.weightForFailedExInGame;
+                    else if (HasBeenCompletedOnce(exercise.Id))
+                        chances[exercise.Id] = _pickingRules.weightForCompletedExNotIntGame;
+                    else
+                        chances[exercise.Id] = _pickingRules.weightForNeverCompletedNorPicked;
+                }
+            }
+            var finalList = new List<string>();
+            foreach (var chance in chances)
+            {
+                // E.g. weights 3 and 1 give a 75% and 25% chance.
+                for (int i = 0; i < chance.Value; i++)
+                {
+                    finalList.Add(chance.Key);
+                }
+            }
+
+            // GetRandomItem's result on an empty list is checked here for null.
+            var chosenId = finalList.GetRandomItem();
+            if (chosenId != null)
+            {
+                return possibleExercises.FirstOrDefault(e => e.Id == chosenId);
+            }
+
+            // Used when every weight is zero, so an exercise can still be returned, even a
+            // recently picked one.
+            return possibleExercises.GetRandomItem();
+        }
+
+        private bool HasBeenCompletedOnce(string uid) => _completedExercises.Contains(uid);
+    }
+}
