@@ -37,7 +37,7 @@ public class UISurgery : UIAbstractExerciseView
 	{
 		// Needs a chosen body part and a running exercise, and ignores presses during the
 		// validation delay.
-		if (!IsValidating && _bodyParts.Selection != null && _exercise.State == Model.ExerciseState.Running)
+		if (!IsValidating && _bodyParts.Selection != null && _exercise.State == Model.ExerciseState.Open)
 		{
 			// In the tutorial the attempt limit is int.MaxValue so wrong picks never fail the
 			// exercise; otherwise one attempt.

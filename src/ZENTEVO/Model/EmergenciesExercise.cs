@@ -63,7 +63,7 @@ namespace ZENTEVO.Model
             base.Stop();
             // Leaving a half-finished set of questions counts as a failure; a finished or failed
             // exercise is not failed again.
-            if (_state == ExerciseState.Pending) Fail();
+            if (_state == ExerciseState.Open) Fail();
         }
     }
 }

@@ -78,7 +78,7 @@ namespace ZENTEVO.Model
         {
             // Tutorials never run down the clock or pop events.
             if (_meta.IsTutorial) return;
-            if (_state == GameState.Ongoing)
+            if (_state == GameState.Progress)
             {
                 UpdateProgress(dt);
                 // Events are scheduled in elapsed seconds, e.g. duration 120 and timer 90 gives

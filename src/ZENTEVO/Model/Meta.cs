@@ -60,9 +60,9 @@ namespace ZENTEVO.Model
                 // A duplicate id is logged, then Add throws ArgumentException.
                 if (chances.ContainsKey(exercise.Id)) Debug.LogWarning("There are at least 2 exercises with the same id " + exercise.Id);
                 chances.Add(exercise.Id, 0);
-                // Exercises of this type among the last noRepickFailedExTreshold picks keep weight
-                // 0 and are not repicked.
-                if (pickedExercises.Where(e => e is T).Reverse().Take(_pickingRules.noRepickFailedExTreshold).FirstOrDefault(e => e.Id == exercise.Id) == null)
+                // Exercises among the last noRepickFailedExTreshold picks of this kind (matched by
+                // the ids of the possible exercises) keep weight 0 and are not repicked.
+                if (pickedExercises.Where(e => possibleExercises.Any(p => p.Id == e.Id)).Reverse().Take(_pickingRules.noRepickFailedExTreshold).FirstOrDefault(e => e.Id == exercise.Id) == null)
                 {
                     // The latest pick of this id decides its weight.
                     var picked = pickedExercises.Reverse().FirstOrDefault(c => c.Id == exercise.Id);
@@ -86,8 +86,8 @@ namespace ZENTEVO.Model
                 }
             }
 
-            // GetRandomItem's result on an empty list is checked here for null.
-            var chosenId = finalList.GetRandomItem();
+            // With every weight at 0 the list is empty, and no id is chosen.
+            var chosenId = finalList.Count > 0 ? finalList.GetRandomItem() : null;
             if (chosenId != null)
             {
                 return possibleExercises.FirstOrDefault(e => e.Id == chosenId);

@@ -62,7 +62,7 @@ namespace ZENTEVO.Model
             bool fillsEnough = _anyFill || input.Items.Where(i => i.IsIn(_required)).Count() == input.Items.Length;
             // Each attempt increments the try count before scoring, so the first attempt counts as
             // 1.
-            return _result = new RecoveryExerciseResult(++_tentatives, hasRequired && hasForbidden && fillsEnough);
+            return (RecoveryExerciseResult)(_result = new RecoveryExerciseResult(++_tentatives, hasRequired && hasForbidden && fillsEnough));
         }
 
         public override void Complete()

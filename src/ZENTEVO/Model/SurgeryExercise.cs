@@ -20,7 +20,7 @@ namespace ZENTEVO.Model
         public override SurgeryExerciseResult Solve(SurgeryExerciseInput input)
         {
             // Correct when the chosen ids include AnswerId; extra ids do not make it wrong.
-            SurgeryExerciseResult result = _result = new SurgeryExerciseResult(++_tentatives, input.AnswerIds.Contains(AnswerId));
+            SurgeryExerciseResult result = (SurgeryExerciseResult)(_result = new SurgeryExerciseResult(++_tentatives, input.AnswerIds.Contains(AnswerId)));
             if (!result.IsCorrect) _patient.TriggerAngriness();
             return result;
         }
