@@ -13,6 +13,8 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
+
+        public GameObject[] GetRootGameObjects() => _roots.ToArray();
     }
 
     public static class SceneManager

@@ -68,14 +68,23 @@ namespace UnityEngine
         public int GetInteger(string name) => _parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 
+    /// <summary>Plays for its clip's length (in real time), or until stopped when it loops.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public bool loop;
+        private bool _playing;
+        private float _startedAt;
 
-        public bool isPlaying { get; private set; }
+        public bool isPlaying => _playing && (loop || clip is null || Time.unscaledTime - _startedAt < clip.length);
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play()
+        {
+            _playing = true;
+            _startedAt = Time.unscaledTime;
+        }
+
+        public void Stop() => _playing = false;
     }
 
     public class ParticleSystem : Component
