@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads a scene in the background while holding back its activation.
+/// Loads a scene in the background, holding back its activation until it has loaded.
 /// </summary>
 public class LoadSceneAsync : MonoBehaviour
 {
@@ -27,11 +27,7 @@ public class LoadSceneAsync : MonoBehaviour
   {
     _sceneName = sceneName;
 
-    if (!_fadeBeforeLoaded)
-    {
-      StartCoroutine(_LoadYourAsyncScene());
-    }
-
+    StartCoroutine(_LoadYourAsyncScene());
   }
 
   private void Update()
@@ -41,12 +37,7 @@ public class LoadSceneAsync : MonoBehaviour
     {
       _isSceneReady = true;
 
-      if (_fadeBeforeLoaded)
-      {
-        // Activation is only released when fading first; otherwise the scene stays loaded but
-        // inactive.
-        async.allowSceneActivation = true;
-      }
+      async.allowSceneActivation = true;
     }
   }
 

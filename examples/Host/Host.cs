@@ -37,8 +37,16 @@ namespace Host
             Engine.Step(FrameStep);
         }
 
-        /// <summary>Runs one command; gives what it has to say (nothing when all went well).</summary>
+        /// <summary>Runs one command; gives what it has to say (nothing when all went well). Input
+        /// takes effect within a frame, as the engine's event processing does.</summary>
         public string Execute(string line)
+        {
+            var said = Run(line);
+            if (!Ended && said == "" && !line.TrimStart().StartsWith("wait", StringComparison.OrdinalIgnoreCase)) Engine.Step(FrameStep);
+            return said;
+        }
+
+        private string Run(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
@@ -83,7 +91,6 @@ namespace Host
                 case "cancel" when Object.FindObjectOfType<UIMain>() != null: Object.FindObjectOfType<UIMain>().HandleCancel(context); break;
                 default: return "nothing takes " + action + " here\n";
             }
-            Engine.FlushDestroys();
             return "";
         }
 
@@ -112,7 +119,6 @@ namespace Host
             var button = target.GetComponent<Button>();
             if (button != null && button.enabled) button.onClick.Invoke();
             foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
-            Engine.FlushDestroys();
             return "";
         }
 

@@ -52,7 +52,7 @@ namespace UnityEngine
         }
 
         /// <summary>Ends the current frame: destroys what was destroyed during it.</summary>
-        public static void FlushDestroys()
+        private static void FlushDestroys()
         {
             while (_toDestroy.Count > 0)
             {
