@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using Cinemachine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -143,6 +145,10 @@ namespace Host
         private static IEnumerable<GameObject> Subtree(GameObject g)
             => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Subtree(t.gameObject)));
 
+        /// <summary>Rich text as it shows: fully transparent runs hidden, tags left out.</summary>
+        private static string Shown(string text)
+            => Regex.Replace(Regex.Replace(text ?? "", "<color=#[0-9a-fA-F]{6}00>.*?</color>", ""), "<[^>]+>", "");
+
         public string Screen()
         {
             var s = new StringBuilder();
@@ -150,13 +156,15 @@ namespace Host
             s.AppendLine(FormattableString.Invariant($"== {scene.name}   time {Time.time:0.00} s   time scale {Time.timeScale}"));
             foreach (var g in Objects())
             {
-                foreach (var t in g.GetComponents<TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
-                    s.AppendLine(t is TextMeshPro ? $"  {g.name} @ {g.transform.position}: {t.text}" : $"  {g.name}: {t.text}");
+                foreach (var t in g.GetComponents<TMP_Text>().Select(t => (t, text: Shown(t.text))).Where(t => t.t.enabled && t.text != ""))
+                    s.AppendLine(t.t is TextMeshPro ? $"  {g.transform.parent?.name}/{g.name} @ {g.transform.position}: {t.text}" : $"  {g.name}: {t.text}");
                 foreach (var i in g.GetComponents<TMP_InputField>())
                     s.AppendLine($"  {g.name} (input): {i.text}");
             }
             var player = Object.FindObjectOfType<PlayerController>();
             if (player != null) s.AppendLine($"player @ {player.transform.position}");
+            var camera = Objects().Select(g => g.GetComponent<CinemachineVirtualCamera>()).Where(c => c != null).OrderByDescending(c => c.Priority).FirstOrDefault();
+            if (camera != null) s.AppendLine(FormattableString.Invariant($"camera: {camera.name} (size {camera.m_Lens.OrthographicSize:0.00})"));
             var sounds = Objects().SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying).Select(a => a.name).ToList();
             if (sounds.Count > 0) s.AppendLine("sounds: " + string.Join(", ", sounds));
             var clickables = Clickables();

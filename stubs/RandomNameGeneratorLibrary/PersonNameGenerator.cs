@@ -5,7 +5,7 @@ namespace RandomNameGeneratorLibrary
 {
     public class PersonNameGenerator
     {
-        private readonly Name _names = new Name();
+        private readonly Name _names = new Name("de");
 
         public string GenerateRandomFemaleFirstName() => _names.FirstName(Bogus.DataSets.Name.Gender.Female);
         public string GenerateRandomMaleFirstName() => _names.FirstName(Bogus.DataSets.Name.Gender.Male);

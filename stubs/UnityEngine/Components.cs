@@ -73,6 +73,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
+        public bool playOnAwake;
         private bool _playing;
         private float _startedAt;
 
@@ -85,6 +86,11 @@ namespace UnityEngine
         }
 
         public void Stop() => _playing = false;
+
+        private void Awake()
+        {
+            if (playOnAwake) Play();
+        }
     }
 
     public class ParticleSystem : Component
