@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using ZENTEVO.Model;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -30,6 +32,40 @@ namespace Tests
             Assert.Equal(errors, Engine.Errors);
             return host.Screen();
         }
+
+        /// <summary>Starts the menu with the tutorial already played and clicks Play.</summary>
+        public static Host.Host StartGame(params (string key, object value)[] saved)
+        {
+            var host = Start(saved.Append(("tutorial", "y")).ToArray());
+            host.Do("click Jouer", "wait 0.1");
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            return host;
+        }
+
+        public static Vector2 PlayerAt => Find<PlayerController>().transform.position;
+
+        /// <summary>Walks the player straight at the target, as a player steering by the screen would.</summary>
+        public static void WalkTo(this Host.Host host, Func<Vector2> target, float within = 0.5f)
+        {
+            for (int i = 0; i < 5 && Vector2.Distance(PlayerAt, target()) > within; i++)
+            {
+                var delta = target() - PlayerAt;
+                var direction = delta * (1 / delta.magnitude);
+                host.Do(FormattableString.Invariant($"move {direction.x} {direction.y}"),
+                    FormattableString.Invariant($"wait {delta.magnitude / 6f - Host.Host.FrameStep}"), "move 0 0");
+            }
+        }
+
+        /// <summary>Walks up to the character and interacts; gives the exercise that opened, if any.</summary>
+        public static IExercise TalkTo(this Host.Host host, Component character)
+        {
+            host.WalkTo(() => character.transform.position);
+            host.Do("press Interact");
+            return Main.Game.Exercise;
+        }
+
+        public static PatientBrain[] Patients(PatientState state)
+            => Object.FindObjectsOfType<PatientBrain>().Where(p => p.PatientModel.State == state).ToArray();
 
         public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 

@@ -17,7 +17,7 @@ namespace Host
     /// <summary>
     /// The Game scene (build index 1): the hospital's rooms, beds, characters and hooks, and the UI
     /// with its exercise views. Rooms: exit (x -5..-3), hall (0..6), surgery ward (10..20, beds
-    /// above at y 4.5), operating theatre (24..27), kitchen (0..6, y 8..10).
+    /// above at y 4.5), operating theatre (24..27), kitchen (0..6, y 8..9, door at y 6.5).
     /// </summary>
     public static class GameScene
     {
@@ -30,7 +30,7 @@ namespace Host
             Obj("SkinColors").Add<SkinColors>(("_colors", MenuScene.SkinColors));
             var music = Sound("Music", null);
             music.loop = music.playOnAwake = true;
-            Obj("Audio").Add<Audio>(("_music", music), ("_end", Sound("EndJingle", null)));
+            Obj("Audio").Add<Audio>(("_music", music), ("_end", Jingle()));
             Obj("ButtonSound").Add<ButtonSound>().gameObject.Add<AudioSource>(("clip", new AudioClip { name = "click" }));
 
             var entrance = Obj("Entrance").At(-4, 1).transform;
@@ -52,7 +52,7 @@ namespace Host
 
             var player = Player();
             var chef = Character<ChefBrain>(Obj("Chef").At(3, 10), CharacterSkin.SkinPreset.Chef, 3f);
-            var plate = Obj("Plate", chef.transform).At(0.6f, 0.5f);
+            var plate = Obj("ChefPlate", chef.transform).At(0.6f, 0.5f);
             WorldText("PlateLabel", plate.transform, 0, 0).text = "Assiette";
             Set(chef, ("_plate", plate), ("_instructionsKey", "ChefInstructions"));
             Obj("ChefHook").Add<ChefHook>(("_chefBrain", chef));
@@ -67,6 +67,13 @@ namespace Host
             Obj("Game").Add<Game>(("_config", Config("Game")), ("_tutorialConfig", Config("Tutorial")), ("_spawner", spawner),
                 ("_player", player), ("_metaProvider", metaProvider), ("_introCamera", introCamera));
             Ui(playerCamera);
+        }
+
+        private static AudioSource Jingle()
+        {
+            var jingle = Sound("EndJingle", null);
+            jingle.clip.length = 5f;
+            return jingle;
         }
 
         private static Config Config(string name) => Resources.LoadAll<Config>("Configs").First(c => c.name == name);
@@ -102,9 +109,9 @@ namespace Host
 
         private static void Door()
         {
-            var door = Obj("Door").At(8, 2);
+            var door = Obj("KitchenDoor").At(3, 6.5f);
             door.Add<Door>(("_left", Obj("Left", door.transform).At(-0.5f, 0).transform), ("_right", Obj("Right", door.transform).At(0.5f, 0).transform),
-                ("_openingOffset", 1f), ("_openingSpeed", 5f), ("_detectionRadius", 2f),
+                ("_openingOffset", 1f), ("_openingSpeed", 5f), ("_detectionRadius", 1.2f),
                 ("_openSound", Sound("DoorOpen", door.transform)), ("_closeSound", Sound("DoorClose", door.transform)));
         }
 
@@ -193,7 +200,7 @@ namespace Host
             var bedPrefab = Bed(Engine.CreatePrefab("EmergencyBed"));
             var camera = Camera("EmergencyCamera", 0);
             var siren = Sound("Siren", null);
-            siren.loop = true;
+            siren.clip.length = 3f;
             Obj("EmergencyHook").Add<EmergenciesHook>(("_animator", Obj("Ambulance").Add<Animator>()), ("_cameraAnimator", camera.gameObject.Add<Animator>()),
                 ("_sound", siren), ("_camera", camera), ("_soundDelay", 0.5f), ("_cameraDelay", 0.2f), ("_duration", 4f),
                 ("_emergenciesPatientPrefab", PatientPrefab(true)), ("_bedPrefab", bedPrefab),

@@ -135,7 +135,7 @@ namespace Host
             var text = g.GetComponentsInChildren<TMP_Text>().FirstOrDefault(t => !string.IsNullOrEmpty(t.text));
             if (text != null) return text.text;
             var image = g.GetComponentsInChildren<Image>().FirstOrDefault(i => i.sprite != null);
-            return image != null ? image.sprite.name : g.name;
+            return image != null ? System.IO.Path.GetFileName(image.sprite.name) : g.name;
         }
 
         /// <summary>Every active object of the active scene, parents before their children.</summary>
