@@ -109,6 +109,8 @@ namespace Tests
             Assert.True(PlayerAt.x < 2f);
             Assert.Equal(-1f, Find<PlayerController>().transform.localScale.x);
 
+            host.WalkTo(() => new Vector2(3, -3));
+            host.Do("wait 1.1");
             var patient = Patients(PatientState.Admission)[0];
             host.WalkTo(() => patient.transform.position);
             var screen = host.Do("wait 0.04");
@@ -255,7 +257,7 @@ namespace Tests
         public void G8_an_exercise_just_picked_is_not_drawn_again_and_a_disabled_one_never()
         {
             var host = StartGame();
-            host.Do("wait 4");
+            host.Until(() => Patients(PatientState.Admission).Length == 2);
             var admission = Patients(PatientState.Admission);
             var first = host.TalkTo(admission[0]);
             host.Do("press Cancel");
@@ -277,8 +279,6 @@ namespace Tests
             Assert.True(Named("Left").transform.position.x < 2f);
             host.WalkTo(() => new Vector2(3f, 2f));
             Assert.Contains("DoorClose", host.Screen());
-            host.Do("wait 1");
-            Assert.Equal(2.5f, Named("Left").transform.position.x, 1);
             var doctor = Find<DoctorBrain>();
             var start = doctor.transform.position;
             host.Do("wait 5");

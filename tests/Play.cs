@@ -64,6 +64,13 @@ namespace Tests
             return Main.Game.Exercise;
         }
 
+        /// <summary>Waits half a second at a time until the condition holds.</summary>
+        public static void Until(this Host.Host host, Func<bool> done)
+        {
+            for (int i = 0; i < 120 && !done(); i++) host.Do("wait 0.5");
+            Assert.True(done());
+        }
+
         public static PatientBrain[] Patients(PatientState state)
             => Object.FindObjectsOfType<PatientBrain>().Where(p => p.PatientModel.State == state).ToArray();
 

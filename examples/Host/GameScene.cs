@@ -37,10 +37,11 @@ namespace Host
             Map(entrance);
             for (int i = 0; i < 3; i++) Bed(Obj("Bed " + (i + 1)).At(11 + 4 * i, 4.5f));
             Door();
-            foreach (var (x, y) in new[] { (-1f, 6f), (8f, 7f) })
+            var wind = new Material { name = "Wind" };
+            foreach (var (x, y) in new[] { (-2f, 4f), (9f, 7f) })
             {
                 var plant = Obj("Plant", null).At(x, y);
-                plant.Add<SpriteRenderer>().sharedMaterial = new Material { name = "Wind" };
+                plant.Add<SpriteRenderer>().sharedMaterial = wind;
                 plant.Add<WindParallax>();
                 plant.Add<ShaderInstancer>();
             }
@@ -196,7 +197,7 @@ namespace Host
 
         private static void Emergencies(PlayerController player, DoctorBrain surgeon)
         {
-            var slot = Obj("EmergencySlot").At(2, 6).transform;
+            var slot = Obj("EmergencySlot").At(-1, 7).transform;
             var bedPrefab = Bed(Engine.CreatePrefab("EmergencyBed"));
             var camera = Camera("EmergencyCamera", 0);
             var siren = Sound("Siren", null);
@@ -213,7 +214,9 @@ namespace Host
         {
             var canvas = Obj("UI", null, true).transform;
             var score = Text("Score", canvas);
+            score.material = new Material { name = "Glow" };
             score.gameObject.Add<UIScore>(("_score", score));
+            score.gameObject.Add<ShaderInstancer>();
             var timer = Text("Timer", canvas);
             timer.gameObject.Add<UITimer>(("_timer", timer));
             var warning = Text("EndWarning", canvas, "Plus que quelques secondes !").gameObject.Hidden();

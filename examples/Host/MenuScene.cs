@@ -49,7 +49,6 @@ namespace Host
             Button("Confirm", popup.transform, "Confirmer", menu.ResetData);
             Button("Cancel", popup.transform, "Annuler", menu.CancelReset);
             var play = Button("Play", canvas, "Jouer", menu.StartGame);
-            play.gameObject.Add<UIScaleLoop>(("_a", Vector3.one), ("_b", new Vector3(1.1f, 1.1f, 1f)), ("_frequency", 1f));
             var tutorial = Button("Tutorial", canvas, "Tutoriel", menu.StartTutorial);
             Set(menu, ("_tutorialButton", tutorial.gameObject));
             Button("Female", canvas, "Femme", () => menu.GeneratePlayerSkin("f"));
