@@ -49,9 +49,7 @@ namespace MoreMountains.Feedbacks
 
     public enum MMTimeScaleMethods
     {
-        For,
-        Reset,
-        Unfreeze
+        For
     }
 
     public struct MMTimeScaleEvent

@@ -10,7 +10,7 @@ namespace Spine.Unity
         Skeleton Skeleton { get; }
     }
 
-    public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation
+    public abstract class SkeletonComponent : MonoBehaviour, ISkeletonAnimation
     {
         [NonSerialized] private Skeleton _skeleton;
         [NonSerialized] private AnimationState _state;
@@ -21,14 +21,7 @@ namespace Spine.Unity
         private void Update() => AnimationState.Update(Time.deltaTime);
     }
 
-    public class SkeletonGraphic : MonoBehaviour, ISkeletonAnimation
-    {
-        [NonSerialized] private Skeleton _skeleton;
-        [NonSerialized] private AnimationState _state;
+    public class SkeletonAnimation : SkeletonComponent { }
 
-        public Skeleton Skeleton => _skeleton ??= new Skeleton();
-        public AnimationState AnimationState => _state ??= new AnimationState();
-
-        private void Update() => AnimationState.Update(Time.deltaTime);
-    }
+    public class SkeletonGraphic : SkeletonComponent { }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine.InputSystem
 
             public T ReadValue<T>() where T : struct => _value is T v ? v : default;
 
-            public bool ReadValueAsButton() => _value is bool b ? b : _value is float f && f >= 0.5f;
+            public bool ReadValueAsButton() => _value is bool b && b;
         }
     }
 }

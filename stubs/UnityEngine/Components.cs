@@ -47,10 +47,7 @@ namespace UnityEngine
         }
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-    }
+    public class SpriteRenderer : Renderer { }
 
     public class Animator : Behaviour
     {
@@ -64,7 +61,6 @@ namespace UnityEngine
         /// <summary>A trigger is a bool parameter that stays set.</summary>
         public void SetTrigger(string name) => _parameters[name] = true;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public int GetInteger(string name) => _parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 

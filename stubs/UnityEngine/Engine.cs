@@ -31,7 +31,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt seconds of real time.</summary>
         public static void Step(float dt)
         {
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.unscaledTime += dt;

@@ -18,8 +18,6 @@ namespace UnityEngine
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components) : this(name, Engine.ActiveScene, components) { }
 
         internal GameObject(string name, SceneManagement.Scene scene, params Type[] components)
