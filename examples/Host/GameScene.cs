@@ -54,7 +54,7 @@ namespace Host
             var player = Player();
             var chef = Character<ChefBrain>(Obj("Chef").At(3, 10), CharacterSkin.SkinPreset.Chef, 3f);
             var plate = Obj("ChefPlate", chef.transform).At(0.6f, 0.5f);
-            WorldText("PlateLabel", plate.transform, 0, 0).text = "Assiette";
+            WorldText("PlateLabel", plate.transform).text = "Assiette";
             Set(chef, ("_plate", plate), ("_instructionsKey", "ChefInstructions"));
             Obj("ChefHook").Add<ChefHook>(("_chefBrain", chef));
             var doctor = Character<DoctorBrain>(Obj("Doctor").At(12, 1), CharacterSkin.SkinPreset.Doctor, 3.5f);
@@ -99,7 +99,7 @@ namespace Host
 
         private static Bed Bed(GameObject bed)
         {
-            var label = WorldText("Label", bed.transform, 0, 0);
+            var label = WorldText("Label", bed.transform);
             Obj("Collider", bed.transform).Add<Collider2D>();
             var rolling = Sound("BedRolling", bed.transform);
             rolling.loop = true;
@@ -132,7 +132,7 @@ namespace Host
             var path = go.Add<AICharacterPath>(("maxSpeed", speed));
             go.Add<AIController>(("_aiPath", path), ("_skin", skin));
             var interactable = Interactable(go);
-            var score = WorldText("Score", go.transform, 0, 0);
+            var score = WorldText("Score", go.transform);
             score.gameObject.Add<ForceGlobalScale>();
             var sounds = go.Add<CharacterSounds>(("_interactable", interactable), ("_interactionSound", Sound("FocusSound", go.transform)),
                 ("_scoreSound", Sound("ScoreSound", go.transform)), ("_failSound", Sound("FailSound", go.transform)));
@@ -148,7 +148,7 @@ namespace Host
 
         private static Interactable Interactable(GameObject go)
         {
-            var indicator = WorldText("Indicator", go.transform, 0, 0);
+            var indicator = WorldText("Indicator", go.transform);
             indicator.text = "[E]";
             return go.Add<Interactable>(("_indicator", indicator.gameObject));
         }
@@ -156,7 +156,7 @@ namespace Host
         private static PatientBrain PatientPrefab(bool emergency)
         {
             var brain = Character<PatientBrain>(Engine.CreatePrefab(emergency ? "EmergencyPatient" : "Patient"), CharacterSkin.SkinPreset.None, 2.5f);
-            var state = WorldText("State", brain.transform, 0, 0);
+            var state = WorldText("State", brain.transform);
             state.gameObject.Add<ForceGlobalScale>();
             Set(brain, ("_minIdleTime", 4f), ("_maxIdleTime", 8f), ("_state", state));
             if (emergency) Set(brain, ("_setDefaults", true), ("_defaultType", PatientType.Static), ("_defaultState", PatientState.Emergencies));
