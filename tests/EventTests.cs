@@ -21,7 +21,9 @@ namespace Tests
             Assert.Contains("camera: EmergencyCamera", screen);
             Assert.Contains("Siren", screen);
             Assert.True(Named("LetterBox").GetComponent<Animator>().GetBool("Visible"));
-            Assert.Null(host.TalkTo(patient));
+            host.WalkUpTo(patient);
+            host.Do("press Interact");
+            Assert.Null(Main.Game.Exercise);
             Assert.Contains("camera: PlayerCamera", host.Do("wait 4"));
             Assert.False(Named("LetterBox").GetComponent<Animator>().GetBool("Visible"));
             host.Do("press Interact");

@@ -29,18 +29,30 @@ namespace Tests
 
         private static float ScreenX => Named("PlayerCamera").GetComponent<CinemachineFramingTransposer>().m_ScreenX;
 
-        /// <summary>Admits admission patients rightly until one is a patient (who then looks for a bed).</summary>
-        private static Patient AdmitAPatient(Host.Host host)
+        /// <summary>Admits the patients who arrive, for the rest of the round if need be, until one is a
+        /// patient (who then looks for a bed); the first of another type gets two wrong stamps instead
+        /// and is given back as the one leaving.</summary>
+        private static (Patient waiting, PatientBrain leaving) AdmitAPatient(Host.Host host)
         {
-            for (int i = 0; i < 30; i++)
+            Patient waiting = null;
+            PatientBrain leaving = null;
+            while (waiting == null || leaving == null)
             {
-                var waiting = Patients(PatientState.Admission);
-                var exercise = waiting.Length > 0 ? host.TalkTo(waiting[0]) as AdmissionExercise : null;
-                if (exercise == null) { host.Do("press Cancel", "wait 3"); continue; }
+                Assert.True(Main.Game.Timer > 20f, "no patient came to be admitted");
+                var arrived = Patients(PatientState.Admission).FirstOrDefault();
+                var exercise = arrived != null ? host.TalkTo(arrived) as AdmissionExercise : null;
+                if (exercise == null) { host.Do("press Cancel", "wait 1"); continue; }
+                if (leaving == null && exercise.Patient.Type != PatientType.Patient)
+                {
+                    Assert.InRange(arrived.transform.position.x, 0f, 6f);
+                    leaving = arrived;
+                    host.Do("click " + WrongStamp(exercise.Patient.Type), "wait 2.1", "click " + WrongStamp(exercise.Patient.Type), "wait 2.1");
+                    continue;
+                }
                 host.Do("click " + Stamp(exercise.Patient.Type), "wait 2.1");
-                if (exercise.Patient.Type == PatientType.Patient) return exercise.Patient;
+                if (exercise.Patient.Type == PatientType.Patient) waiting = exercise.Patient;
             }
-            throw new Exception("no patient came to be admitted");
+            return (waiting, leaving);
         }
 
         [Fact]
@@ -112,7 +124,7 @@ namespace Tests
             host.WalkTo(() => new Vector2(3, -3));
             host.Do("wait 1.1");
             var patient = Patients(PatientState.Admission)[0];
-            host.WalkTo(() => patient.transform.position);
+            host.WalkUpTo(patient);
             var screen = host.Do("wait 0.04");
             Assert.Contains(patient.name + "/Indicator", screen);
             Assert.Contains("FocusSound(Clone)", screen);
@@ -283,26 +295,21 @@ namespace Tests
             var start = doctor.transform.position;
             host.Do("wait 5");
             Assert.DoesNotContain(": free", host.Screen());
-            Assert.NotEqual(start, doctor.transform.position);
+            host.Until(() => doctor.transform.position != start);
             var beds = Object.FindObjectsOfType<Bed>().Where(b => b.Patient != null).ToList();
             Assert.All(beds, b => Assert.Contains($"{b.name}/Label @ {b.transform.position}: {b.Patient.PatientModel.Fullname}", host.Screen()));
-            var leaving = Patients(PatientState.Admission)[0];
-            Assert.InRange(leaving.transform.position.x, 0f, 6f);
-            var admission = (AdmissionExercise)host.TalkTo(leaving);
-            host.Do("click " + WrongStamp(admission.Patient.Type), "wait 2.1", "click " + WrongStamp(admission.Patient.Type), "wait 20");
-            Assert.False(leaving);
-
-            var waiting = AdmitAPatient(host);
-            for (int i = 0; i < 30 && waiting.State != PatientState.Surgery; i++) host.Do("wait 0.5");
-            Assert.Equal(PatientState.Surgery, waiting.State);
-            host.TalkTo(Object.FindObjectsOfType<PatientBrain>().First(p => p.PatientModel == waiting));
-            Assert.Contains("DialogueText: J'attends qu'un lit se libère", host.Screen());
-
 
             host.TalkTo(Named("Nurse").transform);
             Assert.Contains("BubbleText: Gu", host.Do("wait 0.1"));
             Assert.Contains("BubbleText: Guten Tag, Herr Doktor!", host.Do("wait 1.5"));
             Assert.DoesNotContain("BubbleText", host.Do("wait 3"));
+
+            var (waiting, leaving) = AdmitAPatient(host);
+            for (int i = 0; i < 30 && waiting.State != PatientState.Surgery; i++) host.Do("wait 0.5");
+            Assert.Equal(PatientState.Surgery, waiting.State);
+            host.TalkTo(Object.FindObjectsOfType<PatientBrain>().First(p => p.PatientModel == waiting));
+            Assert.Contains("DialogueText: J'attends qu'un lit se libère", host.Screen());
+            host.Until(() => !leaving);
         }
 
         [Fact]

@@ -56,11 +56,32 @@ namespace Tests
             }
         }
 
-        /// <summary>Walks up to the character and interacts; gives the exercise that opened, if any.</summary>
+        /// <summary>Walks up to the character until it has the player's focus: one that walked off, or
+        /// that another stands nearer to, is walked to again, closer.</summary>
+        public static void WalkUpTo(this Host.Host host, Component character)
+        {
+            var interactor = Find<PlayerController>().GetComponent<Interactor>();
+            var interactable = character.GetComponent<Interactable>();
+            host.WalkTo(() => character.transform.position);
+            for (int i = 0; i < 20 && interactor.Interactable != interactable; i++)
+            {
+                host.Do("wait 0.5");
+                host.WalkTo(() => character.transform.position, 0.15f);
+            }
+            Assert.Same(interactable, interactor.Interactable);
+        }
+
+        /// <summary>Walks up to the character and interacts, again while the interaction does not open (a
+        /// paused player's is ignored); gives the exercise that opened, if any.</summary>
         public static IExercise TalkTo(this Host.Host host, Component character)
         {
-            host.WalkTo(() => character.transform.position);
-            host.Do("press Interact");
+            var interactable = character.GetComponent<Interactable>();
+            for (int i = 0; i == 0 || (i < 20 && !interactable.IsInteracting); i++)
+            {
+                if (i > 0) host.Do("wait 0.5");
+                host.WalkUpTo(character);
+                host.Do("press Interact");
+            }
             return Main.Game.Exercise;
         }
 
