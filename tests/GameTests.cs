@@ -36,13 +36,13 @@ namespace Tests
         {
             Patient waiting = null;
             PatientBrain leaving = null;
-            while (waiting == null || leaving == null)
+            while (waiting == null || leaving is null)
             {
                 Assert.True(Main.Game.Timer > 20f, "no patient came to be admitted");
                 var arrived = Patients(PatientState.Admission).FirstOrDefault();
                 var exercise = arrived != null ? host.TalkTo(arrived) as AdmissionExercise : null;
                 if (exercise == null) { host.Do("press Cancel", "wait 1"); continue; }
-                if (leaving == null && exercise.Patient.Type != PatientType.Patient)
+                if (leaving is null && exercise.Patient.Type != PatientType.Patient)
                 {
                     Assert.InRange(arrived.transform.position.x, 0f, 6f);
                     leaving = arrived;
@@ -196,6 +196,7 @@ namespace Tests
             var part = new Dictionary<string, string> { ["kopf"] = "Tête", ["arm"] = "Bras", ["bein"] = "Jambe", ["herz"] = "Cœur", ["magen"] = "Estomac" }[exercise.AnswerId];
             if (!host.Screen().Contains("] " + part)) host.Do("click Changer de couche");
             Assert.Contains("Verdict: Correct !", host.Do("click " + part, "click Valider", "wait 0.1"));
+            var wakesAt = Time.time + global::Game.GetConfig().recoveryTime;
             Assert.Contains("Score: 45", host.Do("wait 2"));
             Assert.Null(Named("Surgery"));
 
@@ -210,7 +211,7 @@ namespace Tests
             Assert.Equal(home, bed.transform.position);
             Assert.True(patient.GetComponent<Animator>().GetBool("Sleeping"));
             Assert.Equal(PatientState.Transition, patient.PatientModel.State);
-            host.Do("wait 12");
+            host.Do(FormattableString.Invariant($"wait {wakesAt - Time.time}"));
             Assert.Equal(PatientState.Recovery, patient.PatientModel.State);
             Assert.False(patient.GetComponent<Animator>().GetBool("Sleeping"));
         }
