@@ -98,9 +98,11 @@ public class AIController : AbstractCharacterController {
         // While paused the one-shot callback is kept for the next arrival, but the public event is
         // still raised below.
         if (!_isOnPause) {
-            _targetReachedCallback?.Invoke();
-            // Cleared so a later arrival at the same target does not run the callback twice.
+            // Cleared before the call so a later arrival at the same target does not run the
+            // callback twice, while a GoTo made inside the callback keeps its own.
+            DelayedCb callback = _targetReachedCallback;
             _targetReachedCallback = null;
+            callback?.Invoke();
         }
         TargetHasBeenReached?.Invoke(this, EventArgs.Empty);
     }

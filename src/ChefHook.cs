@@ -13,7 +13,7 @@ public class ChefHook : MonoBehaviour
     {
         _spawnPoint = _chefBrain.transform.position;
         // The hook reacts only to correct recovery answers for a patient who is in a bed.
-        new HookCommand<RecoveryCommand>(command =>
+        new HookCommand<RecoveryCommand>(this, command =>
         {
             if(!command.Result.IsCorrect)
             {

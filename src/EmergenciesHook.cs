@@ -139,7 +139,7 @@ public class EmergenciesHook : MonoBehaviour
                                                 .Then(() =>
                                                 {
                                                     Destroy(_currentBed.gameObject);
-                                                    Destroy(surgeon);
+                                                    Destroy(surgeon.gameObject);
                                                 });
                                         });
                                     });

@@ -9,17 +9,16 @@ public class ForceGlobalScale : MonoBehaviour
     
     private void LateUpdate()
     {
-        // Each check builds on the scale read at the start, so when several axes differ only the
-        // last flip is kept.
+        // Each flip is stored back in initialScale, so when several axes differ every flip is kept.
         Vector3 initialScale = transform.localScale;
         if (transform.lossyScale.x != _scale.x)
         {
-            transform.localScale = new Vector3(initialScale.x * -1, initialScale.y, initialScale.z);
+            transform.localScale = initialScale = new Vector3(initialScale.x * -1, initialScale.y, initialScale.z);
         }
 
         if (transform.lossyScale.y != _scale.y)
         {
-            transform.localScale = new Vector3(initialScale.x, initialScale.y * -1, initialScale.z);
+            transform.localScale = initialScale = new Vector3(initialScale.x, initialScale.y * -1, initialScale.z);
         }
 
         if (transform.lossyScale.z != _scale.z)

@@ -9,10 +9,12 @@ using UnityEngine;
 public class HookCommand<T> where T: IGameCommand
 {
     private CommandHandler _commandHandler;
+    private MonoBehaviour _owner;
     private Action<T> _Handler;
 
-    public HookCommand(Action<T> Handler)
+    public HookCommand(MonoBehaviour owner, Action<T> Handler)
     {
+        _owner = owner;
         // Needs a CommandHandler in the scene when constructed; without one this throws.
         _commandHandler = GameObject.FindObjectOfType<CommandHandler>();
         _commandHandler.CommandExecuted += OnCommandExecutedHandler;
@@ -20,7 +22,8 @@ public class HookCommand<T> where T: IGameCommand
     }
 
     /// <summary>
-    /// Unsubscribes only when the finalizer runs, so the handler stays registered until then.
+    /// The event keeps the hook alive while subscribed, so the subscription is released by the
+    /// first command after the owner is destroyed.
     /// </summary>
     ~HookCommand()
     {
@@ -29,6 +32,11 @@ public class HookCommand<T> where T: IGameCommand
 
     private void OnCommandExecutedHandler(object sender, CommandExecutedEventArgs e)
     {
+        if (_owner == null)
+        {
+            _commandHandler.CommandExecuted -= OnCommandExecutedHandler;
+            return;
+        }
         if (e.Command is T)
         {
             _Handler((T)e.Command);

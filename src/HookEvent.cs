@@ -7,22 +7,30 @@ using UnityEngine;
 /// </summary>
 public class HookEvent<T> where T: IEvent
 {
+    private MonoBehaviour _owner;
     private Action<T> _Handler;
 
-    public HookEvent(Action<T> Handler)
+    public HookEvent(MonoBehaviour owner, Action<T> Handler)
     {
+        _owner = owner;
         Game.Model.EventPopped += OnEventPoppedHandler;
         _Handler = Handler;
     }
 
     ~HookEvent()
     {
-        // Unsubscribes only when the finalizer runs.
+        // The event keeps the hook alive while subscribed, so the subscription is released by the
+        // first event after the owner is destroyed.
         Game.Model.EventPopped -= OnEventPoppedHandler;
     }
 
     private void OnEventPoppedHandler(object sender, EventEventArgs e)
     {
+        if (_owner == null)
+        {
+            Game.Model.EventPopped -= OnEventPoppedHandler;
+            return;
+        }
         if (e.Evt is T evt)
         {
             _Handler?.Invoke(evt);

@@ -155,6 +155,9 @@ public class PatientBrain : AbstractBrain
         var duration = UnityEngine.Random.Range(_minIdleTime, _maxIdleTime);
         _idleDelay = TimerUtil.CreateDelay(duration, () =>
         {
+            // Cleared before the branch runs, so a StartNextAction called below keeps the new delay
+            // it builds.
+            _idleDelay = null;
             // A patient still waiting for a bed retries on every idle tick until one frees up.
             if (_patientModel.State == PatientState.Surgery && _bed == null)
             {
@@ -169,9 +172,6 @@ public class PatientBrain : AbstractBrain
                 // Other states just loop through idle delays without moving.
                 StartNextAction();
             }
-            // This is cleared after the branch runs, so a StartNextAction called above still has
-            // the old delay set while it builds the new one.
-            _idleDelay = null;
         });
     }
 

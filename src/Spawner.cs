@@ -61,9 +61,9 @@ public class Spawner : MonoBehaviour
         if(state == PatientState.Recovery)
         {
             // This moves through step 2 to step 3, so a patient that starts in recovery skips
-            // surgery play.
-            model.NextStep();
+            // surgery play; the type is set first for the same reason as above.
             model.SetType(PatientType.Patient);
+            model.NextStep();
             model.NextStep();
         }
         Spawned?.Invoke(this, new SpawnedEventArgs(instance.Model));

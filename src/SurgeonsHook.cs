@@ -22,8 +22,8 @@ public class SurgeonsHook : MonoBehaviour
     private void Awake()
     {
         // The hook is never stored; it stays alive as long as the command event holds on to its
-        // handler.
-        new HookCommand<SurgeryCommand>(command =>
+        // handler, and lets go once this hook is destroyed.
+        new HookCommand<SurgeryCommand>(this, command =>
         {
             if (!command.Result.IsCorrect)
             {

@@ -36,7 +36,7 @@ public class UIAbstractExerciseView : UIView
 
     protected void ClearValidationDelay()
     {
-        TimerUtil.RemoveDelay(_answerDelay);
+        TimerUtil.RemoveDelay(_answerDelay, false);
         _answerDelay = null;
     }
 

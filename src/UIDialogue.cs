@@ -71,7 +71,7 @@ public class UIDialogue : UIView
 
     private void OnOptionClickedHandler(object sender, UIDialogueOptionClickedEventArgs e)
     {
-        OptionClicked.Invoke(this, e);
+        OptionClicked?.Invoke(this, e);
     }
 
 

@@ -24,6 +24,8 @@ public class UIIngame : UIModelSubscriber
 
 	void Update()
 	{
+		// The model may arrive after the view is enabled.
+		if (_model == null) return;
 		CheckScoreFeedbacks();
 		CheckEndFeedbacks();
 	}

@@ -7,6 +7,8 @@ public class UIScore : UIModelSubscriber
 
 	private void Update()
 	{
+		// The model may arrive after the view is enabled.
+		if (_model == null) return;
 		// Refreshed every frame rather than on score events.
 		_score.text = _model.Score.ToString();
 	}

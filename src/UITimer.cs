@@ -7,6 +7,8 @@ public class UITimer : UIModelSubscriber
 
     private void Update()
     {
+        // The model may arrive after the view is enabled.
+        if (_model == null) return;
         // Rounds up so the display reads 00:00 only when no time is left; 61.2 s becomes 62, shown
         // as 01:02.
         int totalSeconds = Mathf.CeilToInt(_model.Timer);

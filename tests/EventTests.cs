@@ -50,6 +50,7 @@ namespace Tests
             Assert.NotNull(Named("Surgeon(Clone)"));
             for (int i = 0; i < 40 && bed; i++) host.Do("wait 1");
             Assert.False(bed);
+            Assert.Null(Named("Surgeon(Clone)"));
         }
 
         [Fact]
@@ -133,6 +134,11 @@ namespace Tests
             Assert.Equal(0f, Time.timeScale);
 
             host = StartGame();
+            var chef = Find<ChefBrain>().transform;
+            chef.localScale = new Vector3(-1, -1, 1);
+            host.Do("wait 0.02");
+            Assert.Equal(Vector3.one, chef.GetComponentInChildren<ForceGlobalScale>().transform.lossyScale);
+            chef.localScale = Vector3.one;
             var plants = Host.Host.Objects().Where(g => g.name == "Plant").Select(g => g.GetComponent<Renderer>()).ToList();
             Assert.NotSame(plants[0].sharedMaterial, plants[1].sharedMaterial);
             Assert.Equal(plants[1].transform.position.x, plants[1].sharedMaterial.GetFloat("_WindXPosition"));

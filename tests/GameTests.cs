@@ -168,7 +168,13 @@ namespace Tests
             Assert.Same(second, host.TalkTo(Object.FindObjectsOfType<PatientBrain>().First(p => p.PatientModel == second.Patient)));
             Assert.Contains("Verdict: Faux !", host.Do("click " + WrongStamp(second.Patient.Type), "wait 2.1"));
             Assert.NotNull(Named("Admission"));
-            Assert.Contains("Score: 45", host.Do("click " + Stamp(second.Patient.Type), "wait 2.1"));
+            int hidden = 0;
+            EventHandler<bool> onVisibility = (s, visible) => hidden += visible ? 0 : 1;
+            UIAbstractExerciseView.VisibilityChanged += onVisibility;
+            Assert.Contains("Score: 45", host.Do("click " + Stamp(second.Patient.Type), "wait 0.3", "press Cancel"));
+            UIAbstractExerciseView.VisibilityChanged -= onVisibility;
+            Assert.Equal(1, hidden);
+            Assert.Null(Named("Admission"));
 
             host.Do("wait 25");
             var third = (AdmissionExercise)host.TalkTo(Patients(PatientState.Admission)[0]);
@@ -252,6 +258,23 @@ namespace Tests
         }
 
         [Fact]
+        public void G4_G5_command_and_event_hooks_forward_until_their_owner_is_destroyed()
+        {
+            var host = StartGame();
+            var said = new List<string>();
+            foreach (var owner in new MonoBehaviour[] { Find<ChefHook>(), Find<SurgeonsHook>() })
+            {
+                var name = owner.name;
+                new HookCommand<ExitExerciseCommand>(owner, c => said.Add(name));
+                new HookEvent<EmergenciesEvent>(owner, e => said.Add(name + " event"));
+            }
+            Object.Destroy(Find<SurgeonsHook>());
+            Main.Game.AddEventToBuffer(new EmergenciesEvent(0));
+            host.Do("wait 3", "press Cancel");
+            Assert.Equal(new[] { "ChefHook event", "ChefHook", "ChefHook", "ChefHook", "ChefHook" }, said);
+        }
+
+        [Fact]
         public void G7_a_new_word_is_saved_and_announced_at_least_five_seconds_apart()
         {
             var host = StartGame();
@@ -287,6 +310,11 @@ namespace Tests
             var host = StartGame();
             var screen = host.Screen();
             Assert.Contains("Bed 1/Label @ (11.00, 4.50, 0.00): reserved", screen);
+            var chef = Find<ChefBrain>().Controller;
+            Vector2 kitchen = chef.transform.position;
+            bool back = false;
+            chef.GoTo(kitchen + Vector2.right).Then(() => chef.GoTo(kitchen).Then(() => back = true));
+            host.Until(() => back);
             host.WalkTo(() => new Vector2(3f, 5.8f));
             Assert.Contains("DoorOpen", host.Do("wait 0.5"));
             Assert.True(Named("Left").transform.position.x < 2f);

@@ -237,6 +237,17 @@ namespace Tests
             Assert.Null(game.ExerciseOnHold);
         }
 
+        [Fact]
+        public void A_non_patient_in_surgery_gets_no_exercise_and_leaves_the_history_drawable()
+        {
+            var game = NewGame();
+            game.StartExercise(new Patient(PatientType.Visitor, PatientState.Surgery));
+            Assert.Null(game.Exercise);
+            Assert.Empty(game.Exercises);
+            game.StartExercise(new Patient(PatientType.Patient, PatientState.Surgery));
+            Assert.Equal("surgery", game.Exercise.Id);
+        }
+
         private static IExercise Picked(IMetaExercise meta, bool completed)
         {
             var exercise = new AdmissionExercise(meta.Id, new Patient(PatientType.Patient, PatientState.Admission), "", null);

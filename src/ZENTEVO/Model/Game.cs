@@ -147,8 +147,8 @@ namespace ZENTEVO.Model
         public void StartExercise(Patient patient)
         {
             var exercise = SetExerciseTo(patient);
-            // A patient's completed exercise is not reopened.
-            if (!exercise.IsCompleted)
+            // A patient's completed exercise is not reopened, and a patient without one gets none.
+            if (exercise != null && !exercise.IsCompleted)
             {
                 StartExercise(exercise);
             }
@@ -236,7 +236,7 @@ namespace ZENTEVO.Model
             {
                 exercise = GetExercise(patient);
                 // Recorded here so picking weights can see exercises already chosen this game.
-                _exercises.Add(exercise);
+                if (exercise != null) _exercises.Add(exercise);
                 patient.SetExercise(exercise);
             }
             return exercise;

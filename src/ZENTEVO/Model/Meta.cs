@@ -57,8 +57,12 @@ namespace ZENTEVO.Model
             IDictionary<string, int> chances = new Dictionary<string, int>();
             foreach (var exercise in possibleExercises)
             {
-                // A duplicate id is logged, then Add throws ArgumentException.
-                if (chances.ContainsKey(exercise.Id)) Debug.LogWarning("There are at least 2 exercises with the same id " + exercise.Id);
+                // A duplicate id is logged and skipped.
+                if (chances.ContainsKey(exercise.Id))
+                {
+                    Debug.LogWarning("There are at least 2 exercises with the same id " + exercise.Id);
+                    continue;
+                }
                 chances.Add(exercise.Id, 0);
                 // Exercises among the last noRepickFailedExTreshold picks of this kind (matched by
                 // the ids of the possible exercises) keep weight 0 and are not repicked.
