@@ -22,7 +22,7 @@ public class SurgeonsHook : MonoBehaviour
     private void Awake()
     {
         // The hook is never stored; it stays alive as long as the command event holds on to its
-        // handler, and lets go once this hook is destroyed.
+        // handler, and lets go at the first command after this hook is destroyed.
         new HookCommand<SurgeryCommand>(this, command =>
         {
             if (!command.Result.IsCorrect)
