@@ -35,12 +35,12 @@ public class ChefBrain : AbstractBrain {
     public void DisableInteraction() {
         _interactable.ClearConstraints();
         // Constraints are cleared first so this blocking constraint is the only one left.
-        _interactable.AddContstraint(() => false);
+        _interactable.AddConstraint(() => false);
     }
 
     public void EnableInteraction() {
         _interactable.ClearConstraints();
-        _interactable.AddContstraint(() => true);
+        _interactable.AddConstraint(() => true);
     }
 
     public void EnablePlate() {

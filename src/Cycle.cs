@@ -20,7 +20,7 @@ public class Cycle
     /// <summary>
     /// True when the time scale is exactly 0.
     /// </summary>
-    public bool Stoppped => m_timeScale.Equals(0);
+    public bool Stopped => m_timeScale.Equals(0);
     
     public Cycle(float frequency, int loop, CycleStateChangedCallback CycleStartedCallback,
         CycleTickedCallback CycleTickedCallback, CyclePerformedCallback CycleLoopedCallback, CycleStateChangedCallback CycleEndedCallback)

@@ -36,7 +36,7 @@ public class DoctorBrain : AbstractBrain {
         }
 
         // Disable encounter during the game
-        _interactable.AddContstraint(() => false);
+        _interactable.AddConstraint(() => false);
     }
 
     private void FixedUpdate() {

@@ -8,7 +8,7 @@ public class EnumUtil
     /// Picks any declared value with equal chance; when two names share a value, that value is
     /// picked more often.
     /// </summary>
-    public static T ChoseRandomValueInEnum<T>()
+    public static T ChooseRandomValueInEnum<T>()
     {
         if (_random == null)
         {

@@ -57,7 +57,7 @@ public class Interactable : MonoBehaviour
         }
     }
 
-    public void AddContstraint(Func<bool> constraint)
+    public void AddConstraint(Func<bool> constraint)
     {
         _constraints.Add(constraint);
     }

@@ -69,7 +69,7 @@ public class PatientBrain : AbstractBrain
         };
         // Interaction is only possible in these states, so Transition, Cured and Poussiere
         // patients cannot be talked to.
-        _interactable.AddContstraint(() => interactableStates.Contains(_patientModel.State));
+        _interactable.AddConstraint(() => interactableStates.Contains(_patientModel.State));
     }
 
     protected virtual void OnDestroy()
@@ -212,7 +212,7 @@ public class PatientBrain : AbstractBrain
         // Visitors are never interactable: the constraint that always fails replaces the state
         // check.
         _interactable.ClearConstraints();
-        _interactable.AddContstraint(() => false);
+        _interactable.AddConstraint(() => false);
         _patientModel.SetState(PatientState.Surgery);
         var bed = Map.GetRandomOccupiedBed();
         if(bed != null)

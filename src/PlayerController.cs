@@ -9,14 +9,14 @@ public class PlayerController : AbstractCharacterController
     [SerializeField]
     private float _speed;
     private Vector2 _input;
-    private Rigidbody2D _rigibody;
+    private Rigidbody2D _rigidbody;
     private Interactor _interactor;
     private CharacterAnimation  _animation;
     private bool _isPaused;
 
     private void Awake()
     {
-        _rigibody = GetComponent<Rigidbody2D>();
+        _rigidbody = GetComponent<Rigidbody2D>();
         _interactor = GetComponent<Interactor>();
         _animation = GetComponent<CharacterAnimation>();
         // The walk animation speed is scaled to 1/1.4 of the move speed, so a speed of 7 gives 5.
@@ -48,7 +48,7 @@ public class PlayerController : AbstractCharacterController
     {
         // The input is not normalised, so diagonal speed depends on the vector the action
         // delivers.
-        _rigibody.velocity = (Vector2.up*_input.y) * _speed + Vector2.right*_input.x*_speed;
+        _rigidbody.velocity = (Vector2.up*_input.y) * _speed + Vector2.right*_input.x*_speed;
     }
 
     public void Move(InputAction.CallbackContext context)

@@ -54,7 +54,7 @@ public class TimerUtil : MonoBehaviour
             }
             else
             {
-                if(!cycle.Stoppped)
+                if(!cycle.Stopped)
                     cycle.Tick();
             }
         }

@@ -56,7 +56,7 @@ public class UIMain : UIModelSubscriber
         base.Subscribe();
 
         _model.Ended += OnGameEndedHandler;
-        _model.ExerciseStarted += OnExerciceStartedHandler;
+        _model.ExerciseStarted += OnExerciseStartedHandler;
         _model.ExerciseStopped += OnExerciseStoppedHandler;
     }
 
@@ -68,7 +68,7 @@ public class UIMain : UIModelSubscriber
         if (_model != null)
         {
             _model.Ended -= OnGameEndedHandler;
-            _model.ExerciseStarted -= OnExerciceStartedHandler;
+            _model.ExerciseStarted -= OnExerciseStartedHandler;
             _model.ExerciseStopped -= OnExerciseStoppedHandler;
         }
     }
@@ -114,7 +114,7 @@ public class UIMain : UIModelSubscriber
         Audio.PlayEndJingle();
     }
 
-    private void OnExerciceStartedHandler(object sender, ExerciseEventArgs e)
+    private void OnExerciseStartedHandler(object sender, ExerciseEventArgs e)
     {
         EnableExerciseView(e.Exercise);
     }

@@ -17,6 +17,6 @@ namespace ZENTEVO.Meta
         public string Id { get { return _id; } }
         public bool IsEnabled { get { return _isEnabled; } }
         public bool Tutorial { get { return _tutorial; } }
-        public MetaDifficulty Diffuclty { get { return _difficulty; } }
+        public MetaDifficulty Difficulty { get { return _difficulty; } }
     }
 }
