@@ -84,12 +84,12 @@ public class AIController : AbstractCharacterController {
     public DelayedCb Teleport(Vector3 position) {
         Pause();
 
-        DelayedCb Cb = new DelayedCb();
+        DelayedCb callback = new DelayedCb();
         TimerUtil.InLateUpdate(() => {
             transform.position = position;
-            Cb.Invoke();
+            callback.Invoke();
         });
-        return Cb;
+        return callback;
     }
 
     // Event handlers

@@ -60,11 +60,11 @@ public class CharacterSkin : MonoBehaviour {
         try {
             // Expects "preset:gender:seed" as written by ToString, e.g. "3:f:12345"; malformed
             // input only logs a warning and leaves the current skin.
-            var _preset = int.Parse((uid.Split(':')[0]));
-            var _gender = (uid.Split(':')[1]);
-            var _seed = int.Parse((uid.Split(':')[2]));
+            var preset = int.Parse(uid.Split(':')[0]);
+            var gender = uid.Split(':')[1];
+            var seed = int.Parse(uid.Split(':')[2]);
 
-            GenerateSkin((SkinPreset)_preset, _gender, _seed);
+            GenerateSkin((SkinPreset)preset, gender, seed);
         } catch (FormatException e) {
             Debug.LogWarning("Malformed skin uid: " + uid + " - " + e.Message);
         } catch (IndexOutOfRangeException e) {

@@ -10,7 +10,7 @@ public class HookCommand<T> where T: IGameCommand
 {
     private CommandHandler _commandHandler;
     private MonoBehaviour _owner;
-    private Action<T> _Handler;
+    private Action<T> _handler;
 
     public HookCommand(MonoBehaviour owner, Action<T> Handler)
     {
@@ -18,7 +18,7 @@ public class HookCommand<T> where T: IGameCommand
         // Needs a CommandHandler in the scene when constructed; without one this throws.
         _commandHandler = GameObject.FindObjectOfType<CommandHandler>();
         _commandHandler.CommandExecuted += OnCommandExecutedHandler;
-        _Handler = Handler;
+        _handler = Handler;
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public class HookCommand<T> where T: IGameCommand
         }
         if (e.Command is T)
         {
-            _Handler((T)e.Command);
+            _handler((T)e.Command);
         }
     }
 }

@@ -8,13 +8,13 @@ using UnityEngine;
 public class HookEvent<T> where T: IEvent
 {
     private MonoBehaviour _owner;
-    private Action<T> _Handler;
+    private Action<T> _handler;
 
     public HookEvent(MonoBehaviour owner, Action<T> Handler)
     {
         _owner = owner;
         Game.Model.EventPopped += OnEventPoppedHandler;
-        _Handler = Handler;
+        _handler = Handler;
     }
 
     ~HookEvent()
@@ -33,7 +33,7 @@ public class HookEvent<T> where T: IEvent
         }
         if (e.Evt is T evt)
         {
-            _Handler?.Invoke(evt);
+            _handler?.Invoke(evt);
         }
     }
 }

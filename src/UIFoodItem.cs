@@ -18,7 +18,7 @@ public class UIFoodItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 	[SerializeField] private AudioSource _soundHover;
 
 	private Model.RecoveryFoodItem _model;
-	private Transform tr;
+	private Transform _scaledTransform;
 	private Vector3 _targetScale = Vector3.one;
 	private bool _isOver;
 
@@ -30,14 +30,14 @@ public class UIFoodItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 	private void Awake()
 	{
 		// With _scaleSpriteOnly the sprite shrinks and grows while the slot frame keeps its size.
-		tr = _scaleSpriteOnly ? _sprite.transform : transform;
+		_scaledTransform = _scaleSpriteOnly ? _sprite.transform : transform;
 	}
 
 	private void Update()
 	{
 		// Eases toward the target scale each frame; at 60 fps, 20 × 0.0167 ≈ 0.33 of the gap
 		// closes per frame.
-		tr.localScale = Vector3.Lerp(tr.localScale, _targetScale, Time.deltaTime * Smooth);
+		_scaledTransform.localScale = Vector3.Lerp(_scaledTransform.localScale, _targetScale, Time.deltaTime * Smooth);
 	}
 
 	public void Clear()

@@ -291,13 +291,13 @@ namespace ZENTEVO.Model
                     break;
 
                 case PatientState.Emergencies:
-                    var meta_Emergencies = _meta.GetExercise<ZENTEVO.Meta.MetaEmergencies>(_exercises);
+                    var meta_emergencies = _meta.GetExercise<ZENTEVO.Meta.MetaEmergencies>(_exercises);
                     exercise = new EmergenciesExercise(
-                        meta_Emergencies.Id,
+                        meta_emergencies.Id,
                         patient,
-                        meta_Emergencies.Text,
-                        meta_Emergencies.GetQuestionsAsText(),
-                        meta_Emergencies.Word.GetModel());
+                        meta_emergencies.Text,
+                        meta_emergencies.GetQuestionsAsText(),
+                        meta_emergencies.Word.GetModel());
                     break;
             }
             return exercise;

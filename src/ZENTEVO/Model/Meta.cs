@@ -8,7 +8,7 @@ namespace ZENTEVO.Model
     public class Meta
     {
         private IList<string> _completedExercises { get; }
-        public MetaPickingRules _pickingRules { get; }
+        public MetaPickingRules PickingRules { get; }
         public IList<RecoveryFoodItem> FoodItems { get; }
         private bool _isTutorial;
         private IMetaExercise[] _exercises;
@@ -19,7 +19,7 @@ namespace ZENTEVO.Model
         {
             _completedExercises = completedExercises;
             _exercises = exercises;
-            _pickingRules = pickingRules;
+            PickingRules = pickingRules;
             _isTutorial = isTutorial;
             FoodItems = foodItems.Select(f => f.GetModel()).ToList();
         }
@@ -66,18 +66,18 @@ namespace ZENTEVO.Model
                 chances.Add(exercise.Id, 0);
                 // Exercises among the last noRepickFailedExTreshold picks of this kind (matched by
                 // the ids of the possible exercises) keep weight 0 and are not repicked.
-                if (pickedExercises.Where(e => possibleExercises.Any(p => p.Id == e.Id)).Reverse().Take(_pickingRules.noRepickFailedExTreshold).FirstOrDefault(e => e.Id == exercise.Id) == null)
+                if (pickedExercises.Where(e => possibleExercises.Any(p => p.Id == e.Id)).Reverse().Take(PickingRules.noRepickFailedExTreshold).FirstOrDefault(e => e.Id == exercise.Id) == null)
                 {
                     // The latest pick of this id decides its weight.
                     var picked = pickedExercises.Reverse().FirstOrDefault(c => c.Id == exercise.Id);
                     if (picked != null && picked.IsCompleted)
-                        chances[exercise.Id] = _pickingRules.weightForCompletedExInGame;
+                        chances[exercise.Id] = PickingRules.weightForCompletedExInGame;
                     else if (picked != null && picked.IsFailed)
-                        chances[exercise.Id] = _pickingRules.weightForFailedExInGame;
+                        chances[exercise.Id] = PickingRules.weightForFailedExInGame;
                     else if (HasBeenCompletedOnce(exercise.Id))
-                        chances[exercise.Id] = _pickingRules.weightForCompletedExNotIntGame;
+                        chances[exercise.Id] = PickingRules.weightForCompletedExNotIntGame;
                     else
-                        chances[exercise.Id] = _pickingRules.weightForNeverCompletedNorPicked;
+                        chances[exercise.Id] = PickingRules.weightForNeverCompletedNorPicked;
                 }
             }
             var finalList = new List<string>();

@@ -56,13 +56,13 @@ namespace ZENTEVO.Model
         {
             // Every required id or tag must match at least one served item.
             bool hasRequired = _required.Where(s => input.Has(s)).Count() == _required.Length;
-            // Despite its name, true means no forbidden entry is served.
-            bool hasForbidden = _forbidden.Where(s => input.Has(s)).Count() == 0;
+            // True when no forbidden entry is served.
+            bool hasNoForbidden = _forbidden.Where(s => input.Has(s)).Count() == 0;
             // Without "*" in the solution, every served item must match a required id or tag.
             bool fillsEnough = _anyFill || input.Items.Where(i => i.IsIn(_required)).Count() == input.Items.Length;
             // Each attempt increments the try count before scoring, so the first attempt counts as
             // 1.
-            return (RecoveryExerciseResult)(_result = new RecoveryExerciseResult(++_tentatives, hasRequired && hasForbidden && fillsEnough));
+            return (RecoveryExerciseResult)(_result = new RecoveryExerciseResult(++_tentatives, hasRequired && hasNoForbidden && fillsEnough));
         }
 
         public override void Complete()
