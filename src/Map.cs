@@ -47,7 +47,7 @@ public class Map : MonoBehaviour
 
     public static Vector3 GetRandomPoint(Zone? zone)
     {
-        var zoneString = null as string;
+        string zoneString = null;
         if (zone.HasValue)
         {
             switch (zone.Value)

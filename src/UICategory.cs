@@ -43,7 +43,7 @@ public class UICategory : UIContainer
         if (category.ContainsSentences)
         {
             GridLayoutGroup grid = _container.GetComponent<GridLayoutGroup>();
-            Vector3 cellSize = grid.cellSize;
+            Vector2 cellSize = grid.cellSize;
             cellSize.x = 1135.0f;
             grid.cellSize = cellSize;
             grid.constraintCount = 1;

@@ -25,7 +25,7 @@ public class UIEnd : UIView
 		// Counts completed recovery and emergency exercises only; admission and surgery
 		// completions are not counted as recovered.
 		_recovered.text = _model.Exercises
-			.Where(e => (e is Model.RecoveryExercise && ((Model.RecoveryExercise)e).IsCompleted) || (e is Model.EmergenciesExercise && ((Model.EmergenciesExercise)e).IsCompleted))
+			.Where(e => (e is Model.RecoveryExercise && e.IsCompleted) || (e is Model.EmergenciesExercise && e.IsCompleted))
 			.Count()
 			.ToString();
 		// Failed exercises count as gone only for Patient or Static patient types.

@@ -78,7 +78,7 @@ public class UIRecovery : UIAbstractExerciseView
 	{
 		if (!IsValidating && IsEnabled)
 		{
-			var selection = _plate.Selection.ToArray();
+			var selection = _plate.Selection;
 			// An empty plate is ignored rather than sent as a wrong answer.
 			if (selection.Length == 0) return;
 

@@ -24,7 +24,7 @@ public class UITutorial : UIModelSubscriber
     {
         base.Awake();
 
-        Vector3 pos = _objective.anchoredPosition;
+        Vector2 pos = _objective.anchoredPosition;
         pos.y = ObjYHidden;
         _objective.anchoredPosition = pos;
         _objTargetY = ObjYHidden;
@@ -35,7 +35,7 @@ public class UITutorial : UIModelSubscriber
 
     public void Update()
     {
-        Vector3 pos = _objective.anchoredPosition;
+        Vector2 pos = _objective.anchoredPosition;
         // Slides the banner toward its target Y, closing about six times the frame time of the gap
         // each frame.
         pos.y = Mathf.Lerp(pos.y, _objTargetY, Time.deltaTime * 6);

@@ -39,8 +39,6 @@ namespace ZENTEVO.Model
         public Patient(PatientType defaultType, PatientState state = PatientState.Transition) : base()
         {
             _type = defaultType;
-            // Overwritten by the next line at once, so the state passed in always wins.
-            _state = PatientState.Transition;
             _state = state;
             // The step follows the starting state, e.g. Surgery begins at step 2.
             _step = GetInitialStep(state);

@@ -114,9 +114,9 @@ namespace ZENTEVO.Model
     {
         public string Id { get; }
         public string[] Tags { get; }
-        public UnityEngine.Sprite Sprite { get; }
+        public Sprite Sprite { get; }
 
-        public RecoveryFoodItem(string id, string[] tags, UnityEngine.Sprite sprite)
+        public RecoveryFoodItem(string id, string[] tags, Sprite sprite)
         {
             Id = id;
             Tags = tags;
