@@ -351,8 +351,8 @@ public class PatientBrain : AbstractBrain
         _idleDelay = null;
         switch (step)
         {
-            // Step -1 means leaving early. Steps 5 and anything not listed are ignored.
-            case -1:
+            // LeaveStep means leaving early. Steps 5 and anything not listed are ignored.
+            case Patient.LeaveStep:
                 Leave();
                 break;
             case 1:

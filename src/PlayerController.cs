@@ -19,8 +19,9 @@ public class PlayerController : AbstractCharacterController
         _rigidbody = GetComponent<Rigidbody2D>();
         _interactor = GetComponent<Interactor>();
         _animation = GetComponent<CharacterAnimation>();
-        // The walk animation speed is scaled to 1/1.4 of the move speed, so a speed of 7 gives 5.
-        _animation.SetWalkSpeed(_speed*1/1.4f);
+        // The walk animation speed is the move speed scaled by the animator's ratio (1/1.4), so a
+        // speed of 7 gives 5.
+        _animation.SetWalkSpeed(_speed * CharacterAnimation.AnimatorSpeedRatio);
     }
 
     private void Start()
