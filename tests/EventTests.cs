@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Emergencies, the tutorial and the small feedbacks (JOBS.md G6, G9, G14), played through the host.</summary>
+    /// <summary>Emergencies, the tutorial and the small feedbacks, played through the host.</summary>
     public class EventTests
     {
         private static (PatientBrain patient, Bed bed, EmergenciesExercise exercise) Emergency(Host.Host host)
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_an_emergency_arrives_on_time_and_its_questions_are_answered_one_by_one()
+        public void An_emergency_arrives_on_time_and_its_questions_are_answered_one_by_one()
         {
             var host = StartGame();
             var (_, bed, exercise) = Emergency(host);
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_a_wrong_answer_or_walking_away_fails_the_emergency_and_removes_the_bed()
+        public void A_wrong_answer_or_walking_away_fails_the_emergency_and_removes_the_bed()
         {
             var host = StartGame();
             var (_, bed, exercise) = Emergency(host);
@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G9_the_tutorial_walks_through_admission_surgery_and_recovery_then_ends()
+        public void The_tutorial_walks_through_admission_surgery_and_recovery_then_ends()
         {
             var host = Start();
             var screen = host.Do("click Jouer", "wait 1");
@@ -114,7 +114,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G14_hover_pulse_scale_keeping_tints_food_scale_click_sounds_and_own_materials()
+        public void Hover_pulse_scale_keeping_tints_food_scale_click_sounds_and_own_materials()
         {
             var host = Start();
             var play = Named("Play").GetComponent<UIScale>();

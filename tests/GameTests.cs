@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>The Game scene's jobs (JOBS.md M5, M3, G1 to G5, G7, G8, G10 to G13), played through the host.</summary>
+    /// <summary>The Game scene's jobs, played through the host.</summary>
     public class GameTests
     {
         private static string Stamp(PatientType type) => type switch
@@ -56,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M5_play_saves_the_player_and_activates_the_game_with_the_tutorial_until_it_was_played()
+        public void Play_saves_the_player_and_activates_the_game_with_the_tutorial_until_it_was_played()
         {
             var host = Start(("skin", "1:f:7"));
             host.Do("type Nickname Bob", "click Jouer");
@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3_press_Dress_dresses_the_player_anew()
+        public void Press_Dress_dresses_the_player_anew()
         {
             var host = StartGame(("skin", "1:m:42"));
             var skin = Find<PlayerController>().GetComponent<CharacterSkin>();
@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G1_a_round_spawns_patients_counts_down_and_ends_on_the_end_screen()
+        public void A_round_spawns_patients_counts_down_and_ends_on_the_end_screen()
         {
             var host = StartGame();
             Assert.Contains("Timer: 03:00", host.Screen());
@@ -114,7 +114,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_the_player_moves_turns_focuses_the_nearest_and_loses_the_interaction_out_of_reach()
+        public void The_player_moves_turns_focuses_the_nearest_and_loses_the_interaction_out_of_reach()
         {
             var host = StartGame();
             host.Do("wait 4", "move -1 0", "wait 0.2", "move 0 0");
@@ -140,7 +140,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G3_admission_stamps_score_by_tries_send_the_patient_on_and_fail_on_a_second_wrong_answer()
+        public void Admission_stamps_score_by_tries_send_the_patient_on_and_fail_on_a_second_wrong_answer()
         {
             var host = StartGame();
             host.Do("wait 4");
@@ -185,7 +185,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G4_surgery_picks_a_body_part_and_a_surgeon_wheels_the_bed_to_the_theatre_and_back()
+        public void Surgery_picks_a_body_part_and_a_surgeon_wheels_the_bed_to_the_theatre_and_back()
         {
             var host = StartGame();
             host.Do("wait 5");
@@ -223,7 +223,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G5_recovery_takes_the_wish_to_the_chef_who_serves_the_chosen_plate_at_the_bed()
+        public void Recovery_takes_the_wish_to_the_chef_who_serves_the_chosen_plate_at_the_bed()
         {
             var host = StartGame();
             var chef = Find<ChefBrain>();
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G4_G5_command_and_event_hooks_forward_until_their_owner_is_destroyed()
+        public void Command_and_event_hooks_forward_until_their_owner_is_destroyed()
         {
             var host = StartGame();
             var said = new List<string>();
@@ -275,7 +275,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G7_a_new_word_is_saved_and_announced_at_least_five_seconds_apart()
+        public void A_new_word_is_saved_and_announced_at_least_five_seconds_apart()
         {
             var host = StartGame();
             host.Do("wait 4");
@@ -290,7 +290,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G8_an_exercise_just_picked_is_not_drawn_again_and_a_disabled_one_never()
+        public void An_exercise_just_picked_is_not_drawn_again_and_a_disabled_one_never()
         {
             var host = StartGame();
             host.Until(() => Patients(PatientState.Admission).Length == 2);
@@ -305,7 +305,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G10_characters_wander_look_for_beds_and_leave_while_doors_open_and_the_nurse_talks()
+        public void Characters_wander_look_for_beds_and_leave_while_doors_open_and_the_nurse_talks()
         {
             var host = StartGame();
             var screen = host.Screen();
@@ -342,7 +342,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G11_score_feedback_camera_framing_intro_camera_and_end_warning()
+        public void Score_feedback_camera_framing_intro_camera_and_end_warning()
         {
             var host = StartGame();
             Assert.Contains("camera: IntroCamera", host.Screen());
@@ -364,7 +364,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G12_timers_pause_resume_remove_and_cycle_as_TimerUtil_says()
+        public void Timers_pause_resume_remove_and_cycle_as_TimerUtil_says()
         {
             var host = StartGame();
             var said = new List<string>();
@@ -386,7 +386,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G13_skins_replay_from_their_uid_dress_each_preset_and_only_warn_on_a_malformed_uid()
+        public void Skins_replay_from_their_uid_dress_each_preset_and_only_warn_on_a_malformed_uid()
         {
             StartGame();
             var skin = Find<PlayerController>().GetComponent<CharacterSkin>();

@@ -7,7 +7,7 @@ using static Tests.Play;
 
 namespace Tests
 {
-    /// <summary>The Menu scene's jobs (JOBS.md M1 to M4 and M6), played through the host.</summary>
+    /// <summary>The Menu scene's jobs, played through the host.</summary>
     public class MenuTests
     {
         private static readonly (string, object)[] Profile =
@@ -16,7 +16,7 @@ namespace Tests
         };
 
         [Fact]
-        public void M1_the_saved_profile_fills_the_menu_and_the_tutorial_button_shows_once_played()
+        public void The_saved_profile_fills_the_menu_and_the_tutorial_button_shows_once_played()
         {
             var screen = Start(Profile).Screen();
             Assert.Contains("Nickname (input): Alice", screen);
@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2_cards_show_unlocked_and_new_words_and_unlocked_ones_flip_to_the_source()
+        public void Cards_show_unlocked_and_new_words_and_unlocked_ones_flip_to_the_source()
         {
             new ZENTEVO.Model.Game(1, 0, null).AddNewWord(new ZENTEVO.Model.Word("suppe", "die Suppe"));
             var host = Start(Profile);
@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3_the_female_and_male_buttons_make_a_new_skin_and_play_its_idle_animation()
+        public void The_female_and_male_buttons_make_a_new_skin_and_play_its_idle_animation()
         {
             var host = Start(Profile);
             foreach (var (button, gender) in new[] { ("Homme", "m"), ("Femme", "f") })
@@ -67,7 +67,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M4_reset_asks_first_and_on_confirm_clears_the_saved_data()
+        public void Reset_asks_first_and_on_confirm_clears_the_saved_data()
         {
             var host = Start(Profile);
             Assert.Contains("ResetQuestion", host.Do("click Réinitialiser"));
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M6_quit_ends_the_program()
+        public void Quit_ends_the_program()
         {
             var host = Start();
             Assert.False(host.Ended);

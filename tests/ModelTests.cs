@@ -11,7 +11,7 @@ using Model = ZENTEVO.Model;
 
 namespace Tests
 {
-    /// <summary>The model's rules (JOBS.md G3 to G8), on the model classes.</summary>
+    /// <summary>The model's rules, on the model classes.</summary>
     public class ModelTests
     {
         private static readonly MetaPickingRules EvenRules = new MetaPickingRules
