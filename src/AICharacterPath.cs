@@ -3,8 +3,8 @@ using System;
 using UnityEngine;
 
 /**
- * AICharacterPath is a AIPath with a custom OnTargetReached event that will called...
- * OnTargetReached
+ * AICharacterPath is an AIPath that raises a TargetHasBeenReached event
+ * from OnTargetReached
  */
 public class AICharacterPath : AIPath {
     public event EventHandler TargetHasBeenReached;

@@ -107,7 +107,7 @@ public class AIController : AbstractCharacterController {
         TargetHasBeenReached?.Invoke(this, EventArgs.Empty);
     }
 
-    // Public subclass
+    // Public nested class
     public class DelayedCb {
         private Action _action;
 

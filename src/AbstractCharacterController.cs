@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /**
- * AbstractCharacterController is an abstract class that
- * implements the features
+ * AbstractCharacterController is the abstract base of the
+ * character controllers and holds the character's skin
  */
 public abstract class AbstractCharacterController : MonoBehaviour {
     // Attributes
